@@ -93,7 +93,7 @@ namespace TelvaLor.Controllers
                 {
                     fname = Path.GetFileName(file.FileName);
               
-                    file.SaveAs(Server.MapPath("~\\Files\\" + fname));
+                    file.SaveAs(Server.MapPath("~/Files/" + fname));
                     Database1Entities4 db = new Database1Entities4();
                     Item it = db.Items.Find(item.Id);
                     it.name = Request["name"];
@@ -194,7 +194,7 @@ namespace TelvaLor.Controllers
                 {
                     fname = Path.GetFileName(file.FileName);
                 
-                    file.SaveAs(Server.MapPath("~\\Files\\" + fname));
+                    file.SaveAs(Server.MapPath("~/Files/" + fname));
                     
                     Item i = new Item() { 
                         name=Request["name"],
