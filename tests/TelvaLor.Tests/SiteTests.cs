@@ -42,6 +42,12 @@ namespace TelvaLor.Tests
         }
 
         [Fact]
+        public void Index_AnswersWithTheShop()
+        {
+            Assert.Contains("<h1>TelvaLor</h1>", site.Read("/"));
+        }
+
+        [Fact]
         public void Item_IsSavedUpdatedAndDeleted()
         {
             string name = Unique(), renamed = Unique();
