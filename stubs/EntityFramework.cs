@@ -1,5 +1,5 @@
 // Stand-in for EntityFramework 5 and its SQL Server LocalDB store, neither of which can be had here:
-// each DbSet keeps its rows in an XML file, named after the set, in the folder that the connection string's Data Source names.
+// each DbSet keeps its rows in an XML file named after it, in the folder that the connection string names.
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data.Common;
@@ -14,7 +14,7 @@ namespace System.Data.Entity
     {
         private readonly List<IStoredSet> sets = new List<IStoredSet>();
 
-        // Takes "name=" and the name of a connection string in Web.config; fills every DbSet property, as EF does.
+        // Takes "name=" and a connection string's name; fills every DbSet property, as EF does.
         public DbContext(string nameOrConnectionString)
         {
             var connection = new DbConnectionStringBuilder { ConnectionString = ConfigurationManager.ConnectionStrings[nameOrConnectionString.Substring(5)].ConnectionString };
@@ -31,7 +31,7 @@ namespace System.Data.Entity
         {
         }
 
-        // SaveChanges writes every row of every set, so an entity's state needs no tracking.
+        // SaveChanges writes every row, so states need no tracking.
         public DbEntityEntry Entry(object entity)
         {
             return new DbEntityEntry();
@@ -69,16 +69,14 @@ namespace System.Data.Entity
             this.rows = rows;
         }
 
-        public TEntity Add(TEntity entity)
+        public void Add(TEntity entity)
         {
             rows.Add(entity);
-            return entity;
         }
 
-        public TEntity Remove(TEntity entity)
+        public void Remove(TEntity entity)
         {
             rows.Remove(entity);
-            return entity;
         }
 
         public TEntity Find(params object[] keyValues)

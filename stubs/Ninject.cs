@@ -44,14 +44,14 @@ namespace Ninject
             return new BindingToSyntax<T>(method => bindings[typeof(T)] = method);
         }
 
-        // Builds an unbound class through its longest constructor whose parameters all resolve; else null, as MVC expects.
+        // Builds an unbound class through its longest constructor that resolves; else null, as MVC expects.
         public object TryGet(Type service)
         {
             if (bindings.ContainsKey(service))
             {
                 return bindings[service](this);
             }
-            if (service.IsAbstract || service.ContainsGenericParameters)
+            if (service.IsAbstract)
             {
                 return null;
             }
@@ -96,7 +96,7 @@ namespace Ninject.Web.Common
         }
     }
 
-    // Ninject's modules inject the HttpApplication and end request scopes: nothing here needs either.
+    // Nothing here needs what Ninject's modules do.
     public class NinjectHttpModule : IHttpModule
     {
         public void Init(HttpApplication application)

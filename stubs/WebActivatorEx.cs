@@ -1,6 +1,6 @@
-// Stand-in for WebActivatorEx, which no registry here serves: before the site starts, it runs the bin assemblies'
-// PreApplicationStartMethod methods; when the site's AppDomain unloads (Mono's HostingEnvironment.RegisterObject
-// keeps nothing under fastcgi-mono-server4), their ApplicationShutdownMethod methods.
+// Stand-in for WebActivatorEx, which no registry here serves: runs the bin assemblies' PreApplicationStartMethod methods
+// before the site starts, their ApplicationShutdownMethod methods when its AppDomain unloads (under Mono's fastcgi
+// host, HostingEnvironment.RegisterObject does nothing).
 using System;
 using System.Reflection;
 using System.Web.Compilation;

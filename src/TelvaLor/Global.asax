@@ -1,1 +1,1 @@
-<%@ Application Codebehind="Global.asax.cs" Inherits="TelvaLor.MvcApplication" Language="C#" %>
+<%@ Application Inherits="TelvaLor.MvcApplication" Language="C#" %>

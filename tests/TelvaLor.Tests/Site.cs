@@ -6,7 +6,6 @@ using System.Threading;
 
 namespace TelvaLor.Tests
 {
-    // Starts the site as the README does, on port 8081.
     public class Site : IDisposable
     {
         private readonly Process serve;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Web;
 using TelvaLor.Models;
 using Xunit;
@@ -13,12 +14,15 @@ namespace TelvaLor.Tests
 {
     public class SiteTests : IClassFixture<Site>
     {
-        private static readonly byte[] photo = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
+        private static readonly byte[] photo = { 1, 2, 3 };
         private readonly Site site;
 
         public SiteTests(Site site)
         {
             this.site = site;
+            string user = Unique();
+            site.Send("/Home/RegisterPerson", Person("Ann", user, "secret"));
+            site.Send("/Home/logedIn", Person("", user, "secret"));
         }
 
         private static string Unique()
@@ -26,9 +30,9 @@ namespace TelvaLor.Tests
             return "t" + Guid.NewGuid().ToString("N").Substring(0, 5);
         }
 
-        private static HttpContent Item(string name, string section, string category)
+        private static HttpContent Item(string name, string section, string category, string extension = ".png")
         {
-            return new MultipartFormDataContent { { new StringContent(name), "name" }, { new StringContent(section), "section" }, { new StringContent(category), "category" }, { new ByteArrayContent(photo), "file", name + ".png" } };
+            return new MultipartFormDataContent { { new StringContent(name), "name" }, { new StringContent(section), "section" }, { new StringContent(category), "category" }, { new ByteArrayContent(photo), "file", name + extension } };
         }
 
         private static HttpContent Person(string name, string userName, string password)
@@ -42,15 +46,12 @@ namespace TelvaLor.Tests
         }
 
         [Fact]
-        public void Index_AnswersWithTheShop()
-        {
-            Assert.Contains("<h1>TelvaLor</h1>", site.Read("/"));
-        }
-
-        [Fact]
         public void Item_IsSavedUpdatedAndDeleted()
         {
             string name = Unique(), renamed = Unique();
+            Assert.EndsWith("/Home/SignedIn", site.Location("/Home/Save", new StringContent("")));
+            site.Send("/Home/Save", Item(name, "Ladies", name, ".txt"));
+            Assert.Equal(HttpStatusCode.NotFound, site.Send("/Files/" + name + ".txt").StatusCode);
             Assert.EndsWith("/Home/SignedIn", site.Location("/Home/Save", Item(name, "Ladies", name)));
             Assert.Contains(name + ", Ladies", site.Read("/"));
             Assert.Contains(name, site.Read("/Home/Ladies"));
@@ -69,6 +70,7 @@ namespace TelvaLor.Tests
             Assert.DoesNotContain(renamed, site.Read("/"));
             Assert.Equal(HttpStatusCode.NotFound, site.Send("/Home/DeleteItem/" + id).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, site.Send("/Home/UpdateItem/" + id).StatusCode);
+            Assert.EndsWith("/Home/ManageItems", site.Location("/Home/Updating", null));
         }
 
         [Fact]
@@ -82,13 +84,7 @@ namespace TelvaLor.Tests
         }
 
         [Fact]
-        public void Updating_ReturnsToManageItems()
-        {
-            Assert.EndsWith("/Home/ManageItems", site.Location("/Home/Updating", null));
-        }
-
-        [Fact]
-        public void RegisteredUser_IsTaken_AndSignsIn()
+        public async Task RegisteredUser_IsTaken_AndSignsIn()
         {
             string user = Unique();
             Assert.Equal("/", site.Location("/Home/RegisterPerson", Person("Ann", user, "secret")));
@@ -96,6 +92,11 @@ namespace TelvaLor.Tests
             Assert.Equal("false", site.Read("/Home/CheckUserName?UserName=" + Unique()));
             Assert.EndsWith("/Home/SignedIn", site.Location("/Home/logedIn", Person("", user, "secret")));
             Assert.EndsWith("/Home/SignIn", site.Location("/Home/logedIn", Person("", user, "wrong")));
+            var visitor = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+            foreach (string path in new[] { "SignedIn", "Save", "UpdateItem/1", "DeleteItem/1" })
+            {
+                Assert.Contains("/Home/SignIn?", (await visitor.PostAsync("http://127.0.0.1:8081/Home/" + path, new StringContent(""))).Headers.Location.ToString());
+            }
         }
 
         [Theory]
@@ -109,6 +110,7 @@ namespace TelvaLor.Tests
         }
 
         [Theory]
+        [InlineData("/", "<h1>TelvaLor</h1>")]
         [InlineData("/Home/AboutUs", "About us")]
         [InlineData("/Home/SignedIn", "/Home/AddItem\">Add an item</a> | <a href=\"/Home/ManageItems")]
         [InlineData("/Home/AddItem", "/Home/Save\" enctype=\"multipart/form-data")]

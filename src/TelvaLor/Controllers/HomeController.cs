@@ -31,6 +31,7 @@ namespace TelvaLor.Controllers
            
             return View();
         }
+        [Authorize]
         public ViewResult SignedIn()
         {
             return View();
@@ -62,6 +63,7 @@ namespace TelvaLor.Controllers
             }
             else
             {
+                System.Web.Security.FormsAuthentication.SetAuthCookie(user, false);
                 return RedirectToAction("SignedIn", "Home");
             }
             
@@ -85,11 +87,11 @@ namespace TelvaLor.Controllers
             return RedirectToAction("ManageItems", "Home"); 
      
         } 
-        [HttpPost]
+        [HttpPost, Authorize]
         public ActionResult UpdateItem(Item item){
             string fname;
-                HttpPostedFileBase file = Request.Files[0];
-                if (file != null)
+                HttpPostedFileBase file = Request.Files["file"];
+                if (new ValidateFileAttribute().IsValid(file))
                 {
                     fname = Path.GetFileName(file.FileName);
               
@@ -130,7 +132,7 @@ namespace TelvaLor.Controllers
             return View(item);
         }
 
-        [HttpPost, ActionName("DeleteItem")]
+        [HttpPost, ActionName("DeleteItem"), Authorize]
         public ActionResult DeleteConfirmed(int id)
         {
             Database1Entities4 db = new Database1Entities4();
@@ -183,14 +185,14 @@ namespace TelvaLor.Controllers
         {
             return View();
         }
-        [HttpPost]
+        [HttpPost, Authorize]
        
         public ActionResult Save()
         {
             string fname;
-            HttpPostedFileBase file = Request.Files[0];
+            HttpPostedFileBase file = Request.Files["file"];
             
-                if (file != null)
+                if (new ValidateFileAttribute().IsValid(file))
                 {
                     fname = Path.GetFileName(file.FileName);
                 
