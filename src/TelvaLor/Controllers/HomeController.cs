@@ -55,7 +55,7 @@ namespace TelvaLor.Controllers
             string pass = Request["Password"];
             string user = Request["UserName"];
             Database1Entities4 de = new Database1Entities4();
-            var results = de.Users.Where(x => x.UserName.Equals(user)).Where(y=>y.Password.Equals(pass)).Select(z => z);
+            var results = de.Users.Where(x => x.UserName.Equals(user)).Where(y=>y.Password.Equals(pass));
 
             if (!results.Any())
             {
@@ -74,8 +74,6 @@ namespace TelvaLor.Controllers
             if (ModelState.IsValid)
             {
                 iuser.save(u);
-                Database1Entities4 entity = new Database1Entities4();
-                User us = new User();
             }
             return RedirectToAction("Index","Home");
         }
@@ -103,8 +101,7 @@ namespace TelvaLor.Controllers
                     it.image = fname;
                     it.category = Request["category"];
                     
-                    item = it;
-                    db.Entry(item).State = System.Data.EntityState.Modified;
+                    db.Entry(it).State = System.Data.EntityState.Modified;
                     db.SaveChanges();
                 }
                 return RedirectToAction("ManageItems", "Home");    
@@ -148,8 +145,6 @@ namespace TelvaLor.Controllers
         }
         public ActionResult AddItem()
         {
-            Database1Entities4 db = new Database1Entities4();
-            
             return View();
         }
         public ActionResult Gents()
