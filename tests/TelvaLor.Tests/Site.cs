@@ -8,8 +8,9 @@ namespace TelvaLor.Tests
 {
     public class Site : IDisposable
     {
+        public const string Address = "http://127.0.0.1:8081/";
         private readonly Process serve;
-        private readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri("http://127.0.0.1:8081/") };
+        private readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(Address) };
 
         public Site()
         {
@@ -22,6 +23,9 @@ namespace TelvaLor.Tests
                 {
                     if (Send("/").IsSuccessStatusCode)
                     {
+                        string user = SiteTests.Unique();
+                        Send("/Home/RegisterPerson", SiteTests.Person("Ann", user, "secret"));
+                        Send("/Home/logedIn", SiteTests.Person("", user, "secret"));
                         return;
                     }
                 }

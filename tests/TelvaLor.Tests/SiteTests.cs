@@ -20,12 +20,9 @@ namespace TelvaLor.Tests
         public SiteTests(Site site)
         {
             this.site = site;
-            string user = Unique();
-            site.Send("/Home/RegisterPerson", Person("Ann", user, "secret"));
-            site.Send("/Home/logedIn", Person("", user, "secret"));
         }
 
-        private static string Unique()
+        internal static string Unique()
         {
             return "t" + Guid.NewGuid().ToString("N").Substring(0, 5);
         }
@@ -35,7 +32,7 @@ namespace TelvaLor.Tests
             return new MultipartFormDataContent { { new StringContent(name), "name" }, { new StringContent(section), "section" }, { new StringContent(category), "category" }, { new ByteArrayContent(photo), "file", name + extension } };
         }
 
-        private static HttpContent Person(string name, string userName, string password)
+        internal static HttpContent Person(string name, string userName, string password)
         {
             return new FormUrlEncodedContent(new Dictionary<string, string> { { "Name", name }, { "UserName", userName }, { "Password", password } });
         }
@@ -95,7 +92,7 @@ namespace TelvaLor.Tests
             var visitor = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
             foreach (string path in new[] { "SignedIn", "Save", "UpdateItem/1", "DeleteItem/1" })
             {
-                Assert.Contains("/Home/SignIn?", (await visitor.PostAsync("http://127.0.0.1:8081/Home/" + path, new StringContent(""))).Headers.Location.ToString());
+                Assert.Contains("/Home/SignIn?", (await visitor.PostAsync(Site.Address + "Home/" + path, new StringContent(""))).Headers.Location.ToString());
             }
         }
 
